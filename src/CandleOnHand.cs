@@ -1,0 +1,223 @@
+using UnityEngine;
+
+/// <summary>
+/// The hand lantern follows the player, ramps up when switched on, sweeps between sides when the
+/// facing changes, and jitters once it is fully lit.
+/// </summary>
+public class CandleOnHand : MonoBehaviour
+{
+    [SerializeField]
+    private float[] m_fSwingX;
+    [SerializeField]
+    private float[] m_fSwingY;
+    [SerializeField]
+    private float[] m_fLightRange;
+    [SerializeField]
+    private float[] m_fLightIntensity;
+    [SerializeField]
+    private int m_iSwingFerequency = 4;
+    /// <summary>
+    /// The lantern sits 1.2 units behind the player: to the left when facing right (positive
+    /// scale), and to the right when facing left.
+    /// </summary>
+    private float m_fLightMoveLeft = -1.2f;
+    private float m_fLightMoveRight = 1.2f;
+    private float m_fLightMoveStep = 0.1f;
+    private float m_fLightMoveX = -1.2f;
+    private Light myLight;
+    private Player myPlayer;
+
+    private int m_iSwingTimeCount;
+    private float m_fDistanceX;
+    private float m_fDistanceY;
+    private float m_iLightMoveDirection;
+    private bool m_bLightMove;
+
+    // Use this for initialization
+    void Start()
+    {
+        LightInit();
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        LightMove();
+        LightSwitch();
+    }
+
+    /// <summary>
+    /// Light初期化
+    /// </summary>
+    void LightInit()
+    {
+        myLight = GetComponent<Light>();
+        myPlayer = FindObjectOfType<Player>();
+        m_iSwingTimeCount = 0;
+        m_fDistanceX = Mathf.Abs(1.2f);
+        m_fDistanceY = Mathf.Abs(-0.15f);
+        m_bLightMove = false;
+        HandPositionInit();
+    }
+
+    /// <summary>
+    /// ライト位置初期化
+    /// </summary>
+    void HandPositionInit()
+    {
+        // A scale strictly between -1 and 1 matches neither branch and keeps the previous offset.
+        if (myPlayer.transform.localScale.x >= 1)
+        {
+            m_fLightMoveX = m_fLightMoveLeft;
+        }
+        if (myPlayer.transform.localScale.x <= -1)
+        {
+            m_fLightMoveX = m_fLightMoveRight;
+        }
+        Vector3 pos = new Vector3(myPlayer.transform.position.x + m_fLightMoveX
+            , transform.position.y, transform.position.z);
+        transform.position = pos;
+    }
+
+    /// <summary>
+    /// ランタンを揺らす
+    /// </summary>
+    void CandleSwing()
+    {
+        if (m_iSwingTimeCount >= m_iSwingFerequency)
+        {
+            m_iSwingTimeCount = 0;
+            float swingX = Random.Range(m_fSwingX[0], m_fSwingX[1]);
+            float swingY = Random.Range(m_fSwingY[0], m_fSwingY[1]);
+            float lightRange = Random.Range(m_fLightRange[0], m_fLightRange[1]);
+            float lightIntensity = Random.Range(m_fLightIntensity[0], m_fLightIntensity[1]);
+            // In the front-facing states the light is 2 units dimmer and shorter; a low random
+            // pick can go negative.
+            if (GlobalData.g_iActiveState == (int)EnumActiveState.eFrontRight ||
+                GlobalData.g_iActiveState == (int)EnumActiveState.eFrontLeft)
+            {
+                lightRange -= 2;
+                lightIntensity -= 2;
+            }
+            // A scale of 0 counts as facing right here, but in HandPositionInit it matches neither
+            // branch.
+            if (myPlayer.transform.localScale.x >= 0)
+            {
+                Vector3 pos = new Vector3(myPlayer.transform.position.x - m_fDistanceX + swingX,
+                  myPlayer.transform.position.y + m_fDistanceY + swingY, transform.position.z);
+                transform.position = pos;
+            }
+            else
+            {
+                Vector3 pos = new Vector3(myPlayer.transform.position.x + m_fDistanceX + swingX,
+                   myPlayer.transform.position.y + m_fDistanceY + swingY, transform.position.z);
+                transform.position = pos;
+            }
+
+            myLight.range = lightRange;
+            myLight.intensity = lightIntensity;
+        }
+        else m_iSwingTimeCount++;
+    }
+
+    /// <summary>
+    /// ライトを消す
+    /// </summary>
+    void CandleOff()
+    {
+        myLight.range = 0f;
+        myLight.intensity = 0f;
+        HandPositionInit();
+    }
+
+    /// <summary>
+    /// ライトの移動
+    /// </summary>
+    void LightMove()
+    {
+        // A sweep can only start in idle or state 12, and only once per light-on, until the flag
+        // clears.
+        if (GlobalData.g_iActiveState == (int)EnumActiveState.eIdle ||
+            GlobalData.g_iActiveState == 12)
+        {
+            if (GlobalData.g_bHandLightOn && !m_bLightMove)
+            {
+                m_bLightMove = true;
+                // The direction is stored in a float field, and the checks below compare it to
+                // exactly -1 and 1.
+                m_iLightMoveDirection = GlobalData.g_iDirection;
+                if (m_iLightMoveDirection == -1)
+                {
+                    // The sweep starts on the side the player is turning away from and slides
+                    // across in 0.1 steps: 24 frames from 1.2 to -1.2.
+                    m_fLightMoveX = m_fLightMoveRight;
+                }
+                if (m_iLightMoveDirection == 1)
+                {
+                    m_fLightMoveX = m_fLightMoveLeft;
+                }
+                // During the sweep only x follows the player, and y keeps its last value.
+                Vector3 pos = new Vector3(myPlayer.transform.position.x + m_fLightMoveX
+                    , transform.position.y, transform.position.z);
+                transform.position = pos;
+            }
+        }
+        if (m_bLightMove)
+        {
+            if (m_iLightMoveDirection == -1)
+            {
+                if (m_fLightMoveX <= m_fLightMoveLeft)
+                {
+                    m_fLightMoveX = m_fLightMoveLeft;
+                    m_iLightMoveDirection = 0;
+                    m_bLightMove = false;
+                }
+                else m_fLightMoveX -= m_fLightMoveStep;
+                Vector3 pos = new Vector3(myPlayer.transform.position.x + m_fLightMoveX
+                    , transform.position.y, transform.position.z);
+                transform.position = pos;
+            }
+            if (m_iLightMoveDirection == 1)
+            {
+                if (m_fLightMoveX >= m_fLightMoveRight)
+                {
+                    m_fLightMoveX = m_fLightMoveRight;
+                    m_iLightMoveDirection = 0;
+                    m_bLightMove = false;
+                }
+                else m_fLightMoveX += m_fLightMoveStep;
+                Vector3 pos = new Vector3(myPlayer.transform.position.x + m_fLightMoveX
+                    , transform.position.y, transform.position.z);
+                transform.position = pos;
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// ライトのスイッチ
+    /// </summary>
+    void LightSwitch()
+    {
+        if (GlobalData.g_bHandLightOn)
+        {
+            if (GlobalData.g_fHandLightingUpStep < 8f)
+            {
+                GlobalData.g_fHandLightingUpStep += 0.2f;
+                myLight.range = GlobalData.g_fHandLightingUpStep;
+                myLight.intensity = GlobalData.g_fHandLightingUpStep;
+            }
+            else
+            {
+                GlobalData.g_fHandLightingUpStep = 8.1f;
+                // Jitter is paused during a sweep so the two position writes do not fight.
+                if (!m_bLightMove) CandleSwing();
+            }
+        }
+        else
+        {
+            // Resetting the ramp makes the next switch-on ramp up again from 0.
+            GlobalData.g_fHandLightingUpStep = 0f;
+            CandleOff();
+        }
+    }
+}
