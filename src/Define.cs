@@ -79,3 +79,16 @@ public class Define : MonoBehaviour
 	public const int DEATH          = 20;
 //...............Animation.Define
 }
+
+/// <summary>
+/// Active states compared with GlobalData.g_iActiveState; each stands for a Define ID where one
+/// exists.
+/// </summary>
+public enum EnumActiveState
+{
+	eIdle			= Define.STAND,
+	eFrontRight		= 21,
+	eFrontLeft		= 22,
+	eGoingOut		= Define.OPEN_DOOR,
+	eMonitorGame	= 300,
+}
