@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -11,11 +13,20 @@ using Object = UnityEngine.Object;
 /// </summary>
 static class Game
 {
+    // GlobalData as a new process has it.
+    static readonly (FieldInfo field, object value)[] initial = typeof(GlobalData).GetFields(BindingFlags.Public | BindingFlags.Static)
+        .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
+
     public static void Start()
     {
-        typeof(GlobalData).TypeInitializer.Invoke(null, null);
+        Reset();
         Scenes.Start();
         Engine.Frame();
+    }
+
+    public static void Reset()
+    {
+        foreach (var (field, value) in initial) field.SetValue(null, value);
     }
 
     public static void Frames(int n)
@@ -44,7 +55,23 @@ static class Game
         return n;
     }
 
+    public static void Hold(params KeyCode[] keys)
+    {
+        foreach (KeyCode key in keys) Engine.KeyDown(key);
+    }
+
+    public static void Release(params KeyCode[] keys)
+    {
+        foreach (KeyCode key in keys) Engine.KeyUp(key);
+    }
+
     public static int State => GlobalData.g_iActiveState;
+    public static int Clip => Find<Player>().GetComponent<Animator>().GetInteger("AnimationID");
+    public static Transform PlayerTransform => Find<Player>().transform;
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
-    public static Transform Player => Find<Player>().transform;
+
+    /// <summary>
+    /// A component of the scene object with this name.
+    /// </summary>
+    public static T Get<T>(string name) => Array.Find(Object.FindObjectsOfType<Transform>(), t => t.name == name).GetComponent<T>();
 }

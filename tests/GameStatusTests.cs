@@ -6,7 +6,7 @@ public class GameStatusTests
     [Fact]
     public void FAsksForTheLightAndRefillsAnEmptyCandleUnlessAStateBlocksIt()
     {
-        typeof(GlobalData).TypeInitializer.Invoke(null, null);
+        Game.Reset();
         Engine.Start(new System.Action[] { () => new GameObject("GameStatus").AddComponent<GameStatus>() }, 0);
         GlobalData.g_iCandleCP = 0;
         GlobalData.g_iActiveState = Define.TIPSY;
