@@ -27,6 +27,7 @@ namespace UnityEngine
             objects.Clear();
             destroying.Clear();
             touching.Clear();
+            sceneToLoad = null;
             Input.Reset();
             Application.targetFrameRate = -1;
             scenes = sceneBuilders;
