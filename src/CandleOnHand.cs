@@ -134,12 +134,12 @@ public class CandleOnHand : MonoBehaviour
     /// </summary>
     void LightMove()
     {
-        // A sweep can only start in idle or state 12, and only once per light-on, until the flag
-        // clears.
+        // A sweep can only start in idle or state 12 with a direction to sweep to, and only once
+        // per light-on, until the flag clears.
         if (GlobalData.g_iActiveState == (int)EnumActiveState.eIdle ||
             GlobalData.g_iActiveState == 12)
         {
-            if (GlobalData.g_bHandLightOn && !m_bLightMove)
+            if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != 0)
             {
                 m_bLightMove = true;
                 // The direction is stored in a float field, and the checks below compare it to

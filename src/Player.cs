@@ -175,6 +175,7 @@ public class Player : MonoBehaviour
         // switch when the scene loads with the candle at 0.
         MPUpdate();
         CPUpdate();
+        FindObjectOfType<GameStatus>().HPUpdate();
 
         // Presses or releases a virtual Shift key to match the carried-over walking flag; 0x0002
         // marks a key-up event.
@@ -982,7 +983,7 @@ public class Player : MonoBehaviour
     {
         myAudioSource.clip = acNow;
         myAudioSource.loop = bLoop;
-        myAudioSource.volume = 1f;
+        myAudioSource.volume = fVolume;
         myAudioSource.Play();
     }
 

@@ -165,4 +165,34 @@ public class PlayerTests
         Assert.Equal((Define.STAND, "100 / 100"), (State, GlobalData.g_textHP.text));
         Until(() => Clip == Define.STAND);
     }
+
+    [Fact]
+    public void SoundsPlayAtTheirOwnVolumes()
+    {
+        Start();
+        AudioSource sound = Find<Player>().GetComponent<AudioSource>();
+        Hold(KeyCode.LeftArrow);
+        Frames(1);
+        Assert.Equal(("Walk", GlobalData.g_cWalkVolume), (sound.clip.name, sound.volume));
+        Hold(KeyCode.LeftShift);
+        Frames(2);
+        Assert.Equal(("Run", GlobalData.g_cRunVolume), (sound.clip.name, sound.volume));
+        Release(KeyCode.LeftArrow, KeyCode.LeftShift);
+        Frames(1);
+        Press(KeyCode.F);
+        Until(() => sound.isPlaying);
+        Assert.Equal(("CandleOn", GlobalData.g_cHandLightOnOffVolume), (sound.clip.name, sound.volume));
+    }
+
+    [Fact]
+    public void TheLitLanternFollowsThePlayerAfterHeStoodStill()
+    {
+        Start();
+        Press(KeyCode.F);
+        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        Frames(30);
+        Hold(KeyCode.LeftArrow);
+        Frames(60);
+        Assert.InRange(Get<Transform>("HandLantern").position.x - PlayerTransform.position.x, -1.5f, -0.9f);
+    }
 }

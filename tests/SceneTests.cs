@@ -35,6 +35,15 @@ public class SceneTests
     }
 
     [Fact]
+    public void TheHPLabelShowsTheHPAfterADoor()
+    {
+        Start();
+        Press(KeyCode.H);
+        Load(1, 0f);
+        Assert.Equal("80 / 100", GlobalData.g_textHP.text);
+    }
+
+    [Fact]
     public void AWoodDoorFadesInAndTakesThePlayerInsideToTheNextScene()
     {
         Start();
