@@ -142,12 +142,13 @@ public static class Scenes
         Transform player = Object.FindObjectOfType<Player>().transform;
         Light lantern = Object.FindObjectOfType<CandleOnHand>().GetComponent<Light>();
         string doors = string.Join(" ", Object.FindObjectsOfType<Door>().Select(d => $"{d.name} {d.GetComponent<SpriteRenderer>().color.a:0.00}"));
+        string menu = string.Concat(Object.FindObjectsOfType<Image>().Where(i => i.sprite).Select(i => $" | {i.name} {i.sprite.name}"));
         string sounds = string.Join(", ", Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => $"{a.clip.name} {a.volume:0.00}"));
         return $"{Names[Engine.scene]} | state {GlobalData.g_iActiveState} | x {player.position.x:0.00} facing {(player.localScale.x < 0 ? "right" : "left")}" +
             $" | HP {GlobalData.g_textHP.text} | MP {GlobalData.g_textMP.text}{(GlobalData.g_textMP.color.g == 0f ? " red" : "")} | CP {GlobalData.g_textCP.text}" +
             $" | lantern {(GlobalData.g_bHandLightOn ? "on" : "off")} range {lantern.range:0.00} intensity {lantern.intensity:0.00} x {lantern.transform.position.x:0.00}" +
             $" | {doors} | mask {Object.FindObjectOfType<SceneJumper>().GetComponent<Image>().color.a:0.00} | sound {(sounds == "" ? "-" : sounds)}" +
-            $" | {Screen.width}x{Screen.height} {(Screen.fullScreen ? "fullscreen" : "windowed")}";
+            $" | {Screen.width}x{Screen.height} {(Screen.fullScreen ? "fullscreen" : "windowed")}{menu}";
     }
 }
 
