@@ -26,8 +26,11 @@ public class SceneTests
         Assert.Equal(30, Application.targetFrameRate);
         Assert.True(Mask.color.a < 1f);
         GlobalData.g_iResolution = 3;
+        GlobalData.g_bWalking = false;
         Load(1, 0f);
         Assert.Equal(new[] { status }, Object.FindObjectsOfType<GameStatus>());
+        Frames(1);
+        Assert.True(Input.GetKey(KeyCode.LeftShift));
         Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
         float alpha = Mask.color.a;
         Assert.True(alpha < 1f);
