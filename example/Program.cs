@@ -3,9 +3,11 @@
 //   pointer enter|exit|down|up|click NAME     a pointer event on a named UI object
 //   N                                         run N frames, then show what a player sees
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
+CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 Engine.sceneLoaded += scene => Console.WriteLine($"-- scene {scene} {Scenes.Names[scene]} loaded");
 Scenes.Start();
 Engine.Frame();

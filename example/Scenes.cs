@@ -1,7 +1,6 @@
 // The game's two scenes, built on the engine stand-in the way Unity loads them from its scene
 // files: objects, components and serialized fields. Art and sound are blank placeholders.
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -138,7 +137,6 @@ public static class Scenes
     /// </summary>
     public static string Status()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Transform player = Object.FindObjectOfType<Player>().transform;
         Light lantern = Object.FindObjectOfType<CandleOnHand>().GetComponent<Light>();
         string doors = string.Join(" ", Object.FindObjectsOfType<Door>().Select(d => $"{d.name} {d.GetComponent<SpriteRenderer>().color.a:0.00}"));

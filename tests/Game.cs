@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -27,6 +28,14 @@ static class Game
     public static void Reset()
     {
         foreach (var (field, value) in initial) field.SetValue(null, value);
+    }
+
+    // A scene load at the end of the first frame, its Start on the second.
+    public static void Load(int scene, float playerX)
+    {
+        GlobalData.g_fPlayerX = playerX;
+        SceneManager.LoadScene(scene);
+        Frames(2);
     }
 
     public static void Frames(int n)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Game;
 
@@ -9,9 +8,8 @@ public class RuleTests
     public void ADoorTakesEOnlyOnceFullyShownAndNotWhileHurt()
     {
         Start();
-        GlobalData.g_fPlayerX = 8f;
-        SceneManager.LoadScene(1);
-        Frames(3);
+        Load(1, 8f);
+        Frames(1);
         Press(KeyCode.E);
         Assert.NotEqual((int)EnumActiveState.eMonitorGame, State);
         Until(() => Get<SpriteRenderer>("MonitorDoor").color.a == 1f);

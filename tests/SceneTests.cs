@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Game;
@@ -9,14 +8,6 @@ public class SceneTests
 {
     static float Alpha(string name) => Get<SpriteRenderer>(name).color.a;
     static Image Mask => Get<Image>("BlackMask");
-
-    // A scene load at the end of the first frame, its Start on the second.
-    static void Load(int scene, float playerX)
-    {
-        GlobalData.g_fPlayerX = playerX;
-        SceneManager.LoadScene(scene);
-        Frames(2);
-    }
 
     [Fact]
     public void ASceneStartsFromBlackWithOneGameStatusAtThirtyFPSAndTheSavedResolution()
