@@ -31,6 +31,7 @@ public class CandleOnHand : MonoBehaviour
     private float m_fDistanceX;
     private float m_fDistanceY;
     private float m_iLightMoveDirection;
+    private float m_fLightMovedDirection;
     private bool m_bLightMove;
 
     // Use this for initialization
@@ -135,13 +136,15 @@ public class CandleOnHand : MonoBehaviour
     void LightMove()
     {
         // A sweep can only start in idle or state 12 with a direction to sweep to, and only once
-        // per light-on, until the flag clears.
+        // per direction until the state leaves idle and 12.
         if (GlobalData.g_iActiveState == (int)EnumActiveState.eIdle ||
             GlobalData.g_iActiveState == 12)
         {
-            if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != 0)
+            if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != 0 &&
+                GlobalData.g_iDirection != m_fLightMovedDirection)
             {
                 m_bLightMove = true;
+                m_fLightMovedDirection = GlobalData.g_iDirection;
                 // The direction is stored in a float field, and the checks below compare it to
                 // exactly -1 and 1.
                 m_iLightMoveDirection = GlobalData.g_iDirection;
@@ -161,6 +164,7 @@ public class CandleOnHand : MonoBehaviour
                 transform.position = pos;
             }
         }
+        else m_fLightMovedDirection = 0;
         if (m_bLightMove)
         {
             if (m_iLightMoveDirection == -1)

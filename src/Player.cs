@@ -95,6 +95,7 @@ public class Player : MonoBehaviour
             case Define.BREATH:     // Player will have two chance to trans to
             case Define.LOOK_AROUND:// Walk or Run after Breath or LookAround.
             case Define.RUN:
+            case Define.TIPSY:
             case Define.SLOW_RUN:
             case Define.WALK:
             case Define.STAND_MOVE:
@@ -430,9 +431,8 @@ public class Player : MonoBehaviour
                     {
                         m_bAnimationCut = false;
 
-                        // Velocity is 0 when input was released, so this branch also runs while
-                        // standing still.
-                        if(myRigidBody.velocity.x >= 0)
+                        // Velocity is 0 when input was released, and the player then stands.
+                        if(myRigidBody.velocity.x != 0)
                         {
                             if(GlobalData.g_bWalking)
                             {
@@ -449,6 +449,7 @@ public class Player : MonoBehaviour
                         }
                         else
                         {
+                            GlobalData.g_iActiveState = Define.STAND;
                             SwitchAnimation(Define.STAND, false);
                         }
                     }
@@ -650,7 +651,7 @@ public class Player : MonoBehaviour
                     
                     if(AnimationTimeJudge(GlobalData.c_fGetDownTime))
                     {
-                        if(iFrequency >= 50)
+                        if(GlobalData.g_iActiveState == Define.STAND_UP_BACK)
                         {
                             SwitchAnimation(Define.STAND_UP_BACK, false);
                         }

@@ -84,6 +84,21 @@ public class PlayerTests
     }
 
     [Fact]
+    public void AStaggerSlowsTheRunAndLettingGoStopsIt()
+    {
+        Start();
+        Rigidbody2D body = Find<Player>().GetComponent<Rigidbody2D>();
+        Hold(KeyCode.LeftArrow, KeyCode.LeftShift);
+        Until(() => State == Define.TIPSY);
+        Assert.Equal(-GlobalData.c_fTipsySpeed, body.velocity.x);
+        Release(KeyCode.LeftArrow);
+        Frames(1);
+        float x = PlayerTransform.position.x;
+        Until(() => State == Define.STAND);
+        Assert.Equal(x, PlayerTransform.position.x);
+    }
+
+    [Fact]
     public void TheHandCandleLightsBurnsDownAndIsRefilledAndPutOut()
     {
         Start();
@@ -194,5 +209,25 @@ public class PlayerTests
         Hold(KeyCode.LeftArrow);
         Frames(60);
         Assert.InRange(Get<Transform>("HandLantern").position.x - PlayerTransform.position.x, -1.5f, -0.9f);
+    }
+
+    [Fact]
+    public void TheLanternSweepsOnlyOnceWhileTheStateStaysIdle()
+    {
+        Start();
+        Press(KeyCode.F);
+        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        Hold(KeyCode.LeftArrow, KeyCode.LeftShift);
+        Until(() => State == Define.RUN);
+        // Dying and reviving in one frame leaves the state idle while he runs on to the left.
+        Hold(KeyCode.K, KeyCode.R);
+        Frames(1);
+        Assert.Equal(Define.STAND, State);
+        Frames(30);
+        for (int i = 0; i < 30; i++)
+        {
+            Frames(1);
+            Assert.True(Get<Transform>("HandLantern").position.x - PlayerTransform.position.x < 0.5f);
+        }
     }
 }
