@@ -29,17 +29,17 @@ public class CandleLightOnFace : MonoBehaviour
         {
             // From 0 it takes 40 increments of 0.2 to reach 8, and the value is then pinned at 8.1
             // to skip the ramp.
-            if (GlobalData.g_fHandLightingUpStep < 8f)
+            if (GlobalData.g_fHandLightingUpStep < GlobalData.g_cHandLightItensity)
             {
-                GlobalData.g_fHandLightingUpStep += 0.2f;
+                GlobalData.g_fHandLightingUpStep += GlobalData.g_cHandLightingUpSpeed;
                 myLight.range = GlobalData.g_fHandLightingUpStep;
                 myLight.intensity = GlobalData.g_fHandLightingUpStep;
             }
             else
             {
                 GlobalData.g_fHandLightingUpStep = 8.1f;
-                myLight.range = 8f;
-                myLight.intensity = 8f;
+                myLight.range = GlobalData.g_cHandLightItensity;
+                myLight.intensity = GlobalData.g_cHandLightItensity;
             }
         }
         else

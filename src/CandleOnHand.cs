@@ -20,10 +20,10 @@ public class CandleOnHand : MonoBehaviour
     /// The lantern sits 1.2 units behind the player: to the left when facing right (positive
     /// scale), and to the right when facing left.
     /// </summary>
-    private float m_fLightMoveLeft = -1.2f;
-    private float m_fLightMoveRight = 1.2f;
+    private float m_fLightMoveLeft = -GlobalData.g_cHandLightMoveRange;
+    private float m_fLightMoveRight = GlobalData.g_cHandLightMoveRange;
     private float m_fLightMoveStep = 0.1f;
-    private float m_fLightMoveX = -1.2f;
+    private float m_fLightMoveX = -GlobalData.g_cHandLightMoveRange;
     private Light myLight;
     private Player myPlayer;
 
@@ -54,8 +54,8 @@ public class CandleOnHand : MonoBehaviour
         myLight = GetComponent<Light>();
         myPlayer = FindObjectOfType<Player>();
         m_iSwingTimeCount = 0;
-        m_fDistanceX = Mathf.Abs(1.2f);
-        m_fDistanceY = Mathf.Abs(-0.15f);
+        m_fDistanceX = Mathf.Abs(GlobalData.g_cHandLightPlayerDistanceX);
+        m_fDistanceY = Mathf.Abs(GlobalData.g_cHandLightPlayerDistanceY);
         m_bLightMove = false;
         HandPositionInit();
     }
@@ -135,10 +135,10 @@ public class CandleOnHand : MonoBehaviour
     /// </summary>
     void LightMove()
     {
-        // A sweep can only start in idle or state 12 with a direction to sweep to, and only once
-        // per direction until the state leaves idle and 12.
+        // A sweep can only start in idle or RUN_TURN with a direction to sweep to, and only once
+        // per direction until the state leaves idle and RUN_TURN.
         if (GlobalData.g_iActiveState == (int)EnumActiveState.eIdle ||
-            GlobalData.g_iActiveState == 12)
+            GlobalData.g_iActiveState == Define.RUN_TURN)
         {
             if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != 0 &&
                 GlobalData.g_iDirection != m_fLightMovedDirection)
@@ -204,9 +204,9 @@ public class CandleOnHand : MonoBehaviour
     {
         if (GlobalData.g_bHandLightOn)
         {
-            if (GlobalData.g_fHandLightingUpStep < 8f)
+            if (GlobalData.g_fHandLightingUpStep < GlobalData.g_cHandLightItensity)
             {
-                GlobalData.g_fHandLightingUpStep += 0.2f;
+                GlobalData.g_fHandLightingUpStep += GlobalData.g_cHandLightingUpSpeed;
                 myLight.range = GlobalData.g_fHandLightingUpStep;
                 myLight.intensity = GlobalData.g_fHandLightingUpStep;
             }

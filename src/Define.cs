@@ -36,9 +36,6 @@ public class Define : MonoBehaviour
 
 //.DoorType..........................
 	public const int LOCKED 	= -1;
-	/// <summary>
-	/// Used as door types and, in Player, as a random range bound.
-	/// </summary>
 	public const int WOOD_DOOR 	= 0;
 	public const int STAIRS 	= 1;
 //..........................DoorType

@@ -90,7 +90,7 @@ public class GameStatus : MonoBehaviour
             if(GlobalData.g_iCandleCP <= 0)
             {
                 // Turning the light on with an empty candle refills it to full.
-                GlobalData.g_iCandleCP = 100;
+                GlobalData.g_iCandleCP = GlobalData.g_cCPMax;
             }
         }
         if(Input.GetKeyDown(KeyCode.C) && SpecialStatements())

@@ -94,15 +94,15 @@ public class GlobalData : MonoBehaviour
 	public static float g_fHandLightingUpStep = 0f;
 
 	// Player HP, MP
-	public static int g_iPlayerHP = 100;
+	public static int g_iPlayerHP = g_cHPMax;
 	public static bool g_bTired = false;
 	/// <summary>
 	/// Starts at g_cMPMax. MPUpdate clamps it at 0.
 	/// </summary>
-	public static int g_iPlayerMP = 80;
+	public static int g_iPlayerMP = g_cMPMax;
 
 	// Candle consumption.
-	public static int g_iCandleCP = 100;
+	public static int g_iCandleCP = g_cCPMax;
 //................................Player
 
 //.SceneJumper.Door..................

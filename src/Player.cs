@@ -108,9 +108,9 @@ public class Player : MonoBehaviour
                 break;
                 
             case Define.RUN_HURT:
-                // A run hurt keeps pushing the player along the last input direction at a fixed 5
-                // units per second. With direction 0 the player stands still.
-                Vector2 playerVelocity = new Vector2(GlobalData.g_iDirection * 5f, 0f);
+                // A run hurt keeps pushing the player along the last input direction at the slow-run
+                // speed. With direction 0 the player stands still.
+                Vector2 playerVelocity = new Vector2(GlobalData.g_iDirection * GlobalData.c_fSlowRunSpeed, 0f);
                 myRigidBody.velocity = playerVelocity;
                 if(m_iAnimationID != Define.RUN_HURT)
                 {
@@ -279,12 +279,12 @@ public class Player : MonoBehaviour
                     if(GlobalData.g_bHandLightOn)
                     {
                         SwitchAnimation(Define.HAND_LIGHT_OFF, false);
-                        PlayPlayerSE(m_acCandleOff, false, 0.2f);
+                        PlayPlayerSE(m_acCandleOff, false, GlobalData.g_cHandLightOnOffVolume);
                     }
                     else
                     {
                         SwitchAnimation(Define.HAND_LIGHT_ON, false);
-                        PlayPlayerSE(m_acCandleOn, false, 0.2f);
+                        PlayPlayerSE(m_acCandleOn, false, GlobalData.g_cHandLightOnOffVolume);
                     }
                 }
                 else if(GlobalData.g_iActiveState == Define.DEATH)
@@ -438,7 +438,7 @@ public class Player : MonoBehaviour
                             {
                                 GlobalData.g_iActiveState = Define.WALK;
                                 SwitchAnimation(Define.WALK, false);
-                                PlayPlayerSE(m_acWalk, true, 0.05f);
+                                PlayPlayerSE(m_acWalk, true, GlobalData.g_cWalkVolume);
                             }
                             else
                             {
@@ -636,7 +636,7 @@ public class Player : MonoBehaviour
                 {
                     // The bounds are 0 and 100, exclusive upper, so the value runs from 0 to 99
                     // and each branch has a 50% chance.
-                    int iFrequency = UnityEngine.Random.Range(Define.WOOD_DOOR, Define.PASS * 50);
+                    int iFrequency = UnityEngine.Random.Range(0, 100);
                     if(GlobalData.g_iActiveState == Define.GET_DOWN)
                     {
                         if(iFrequency >= 50)
@@ -904,7 +904,7 @@ public class Player : MonoBehaviour
                     }
                     else
                     {
-                        PlayPlayerSE(m_acWalk, true, 0.05f);
+                        PlayPlayerSE(m_acWalk, true, GlobalData.g_cWalkVolume);
                         GlobalData.g_iActiveState = Define.WALK;
                         SwitchAnimation(Define.WALK, true);
                     }
@@ -919,7 +919,7 @@ public class Player : MonoBehaviour
                     m_iAnimationID != Define.SLOW_RUN)
                 {
                     m_fRunSpeed = GlobalData.c_fRunSpeed;
-                    PlayPlayerSE(m_acRun, true, 0.1f);
+                    PlayPlayerSE(m_acRun, true, GlobalData.g_cRunVolume);
                     GlobalData.g_iActiveState = Define.RUN;
                     SwitchAnimation(Define.RUN, true);
                 }
