@@ -140,7 +140,7 @@ public class CandleOnHand : MonoBehaviour
         if (GlobalData.g_iActiveState == (int)EnumActiveState.eIdle ||
             GlobalData.g_iActiveState == Define.RUN_TURN)
         {
-            if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != 0 &&
+            if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != Define.MIDDLE &&
                 GlobalData.g_iDirection != m_fLightMovedDirection)
             {
                 m_bLightMove = true;
@@ -148,13 +148,13 @@ public class CandleOnHand : MonoBehaviour
                 // The direction is stored in a float field, and the checks below compare it to
                 // exactly -1 and 1.
                 m_iLightMoveDirection = GlobalData.g_iDirection;
-                if (m_iLightMoveDirection == -1)
+                if (m_iLightMoveDirection == Define.LEFT)
                 {
                     // The sweep starts on the side the player is turning away from and slides
                     // across in 0.1 steps: 24 frames from 1.2 to -1.2.
                     m_fLightMoveX = m_fLightMoveRight;
                 }
-                if (m_iLightMoveDirection == 1)
+                if (m_iLightMoveDirection == Define.RIGHT)
                 {
                     m_fLightMoveX = m_fLightMoveLeft;
                 }
@@ -164,15 +164,15 @@ public class CandleOnHand : MonoBehaviour
                 transform.position = pos;
             }
         }
-        else m_fLightMovedDirection = 0;
+        else m_fLightMovedDirection = Define.MIDDLE;
         if (m_bLightMove)
         {
-            if (m_iLightMoveDirection == -1)
+            if (m_iLightMoveDirection == Define.LEFT)
             {
                 if (m_fLightMoveX <= m_fLightMoveLeft)
                 {
                     m_fLightMoveX = m_fLightMoveLeft;
-                    m_iLightMoveDirection = 0;
+                    m_iLightMoveDirection = Define.MIDDLE;
                     m_bLightMove = false;
                 }
                 else m_fLightMoveX -= m_fLightMoveStep;
@@ -180,12 +180,12 @@ public class CandleOnHand : MonoBehaviour
                     , transform.position.y, transform.position.z);
                 transform.position = pos;
             }
-            if (m_iLightMoveDirection == 1)
+            if (m_iLightMoveDirection == Define.RIGHT)
             {
                 if (m_fLightMoveX >= m_fLightMoveRight)
                 {
                     m_fLightMoveX = m_fLightMoveRight;
-                    m_iLightMoveDirection = 0;
+                    m_iLightMoveDirection = Define.MIDDLE;
                     m_bLightMove = false;
                 }
                 else m_fLightMoveX += m_fLightMoveStep;

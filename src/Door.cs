@@ -66,10 +66,10 @@ public class Door : MonoBehaviour
         // key press in the same frame.
         switch (m_iFadeInOut)
         {
-            case 1:
+            case Define.FADE_IN:
                 FadeIn();
                 break;
-            case 2:
+            case Define.FADE_OUT:
                 FadeOut();
                 break;
         }
@@ -106,7 +106,7 @@ public class Door : MonoBehaviour
             !m_spDoor.sprite)
         {
             m_fAlpha = 0f;
-            m_iFadeInOut = 0;
+            m_iFadeInOut = Define.NORMAL;
         }
         else m_fAlpha -= m_fFadeSpeed;
         m_spDoor.color = new Color(1f, 1f, 1f, m_fAlpha);
@@ -148,11 +148,11 @@ public class Door : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        m_iFadeInOut = 1;
+        m_iFadeInOut = Define.FADE_IN;
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        m_iFadeInOut = 2;
+        m_iFadeInOut = Define.FADE_OUT;
     }
 }

@@ -848,7 +848,7 @@ public class Player : MonoBehaviour
     /// </summary>
     void MoveMonitor()
     {
-        GlobalData.g_iDirection = Define.NORMAL;
+        GlobalData.g_iDirection = Define.MIDDLE;
         
         float fHorizontalMove = CrossPlatformInputManager.GetAxis("Horizontal");
         if(fHorizontalMove > 0f)
@@ -889,7 +889,7 @@ public class Player : MonoBehaviour
             myRigidBody.velocity = runVelocity;
         }
         
-        if(GlobalData.g_iDirection != Define.NORMAL)
+        if(GlobalData.g_iDirection != Define.MIDDLE)
         {
             if(GlobalData.g_bWalking)
             {
