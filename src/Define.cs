@@ -11,8 +11,7 @@ using UnityEngine;
 public class Define : MonoBehaviour
 {
 	/// <summary>
-	/// General status values shared by several systems; NORMAL (0) also stands for zero velocity
-	/// and no direction.
+	/// General status values shared by several systems.
 	/// </summary>
 	public const int ERROR 		= -1;
 	public const int NORMAL 	= 0;

@@ -110,8 +110,7 @@ public class Player : MonoBehaviour
             case Define.RUN_HURT:
                 // A run hurt keeps pushing the player along the last input direction at the slow-run
                 // speed. With direction 0 the player stands still.
-                Vector2 playerVelocity = new Vector2(GlobalData.g_iDirection * GlobalData.c_fSlowRunSpeed, 0f);
-                myRigidBody.velocity = playerVelocity;
+                myRigidBody.velocity = new Vector2(GlobalData.g_iDirection * GlobalData.c_fSlowRunSpeed, 0f);
                 if(m_iAnimationID != Define.RUN_HURT)
                 {
                     SwitchAnimation(Define.RUN_HURT, false);
@@ -133,14 +132,8 @@ public class Player : MonoBehaviour
         myAnimator = GetComponent<Animator>();
         myAudioSource = GetComponent<AudioSource>();
 
-        Vector2 vTemp = new Vector2(
-            (transform.position.x), 
-            (transform.position.y)
-        );
-
         // Only X is carried over between scenes; Y keeps the value placed in the scene.
-        vTemp.x = GlobalData.g_fPlayerX;
-        transform.position = vTemp;
+        transform.position = new Vector2(GlobalData.g_fPlayerX, transform.position.y);
         transform.localScale = new Vector3(
             GlobalData.g_fPlayerScaleX,
             1f,
@@ -183,12 +176,12 @@ public class Player : MonoBehaviour
         if(!GlobalData.g_bWalking)
         {
             // Shift key down message.
-            keybd_event((byte)0x10, 0,(int)0x0000 , 0);
+            keybd_event(0x10, 0, 0x0000, 0);
         }
         else
         {
             // Shift key up message.
-            keybd_event((byte)0x10, 0,(int)0x0002 , 0);
+            keybd_event(0x10, 0, 0x0002, 0);
         }
     }
 
@@ -860,19 +853,6 @@ public class Player : MonoBehaviour
             GlobalData.g_iDirection = Define.LEFT;
         }
 
-        Vector2 playerVelocity = new Vector2(
-            (Define.NORMAL), 
-            (Define.NORMAL)
-        );
-        Vector2 runVelocity = new Vector2(
-            (GlobalData.g_iDirection * m_fRunSpeed), 
-            (Define.NORMAL)
-        );
-        Vector2 walkVelocity = new Vector2(
-            (GlobalData.g_iDirection * m_fWalkSpeed), 
-            (Define.NORMAL)
-        );
-
         // Being tired forces walking. The flag stays set after the player recovers until Shift is
         // pressed again.
         if(GlobalData.g_bTired)
@@ -882,11 +862,11 @@ public class Player : MonoBehaviour
 
         if(GlobalData.g_bWalking)
         {
-            myRigidBody.velocity = walkVelocity;
+            myRigidBody.velocity = new Vector2(GlobalData.g_iDirection * m_fWalkSpeed, 0f);
         }
         else
         {
-            myRigidBody.velocity = runVelocity;
+            myRigidBody.velocity = new Vector2(GlobalData.g_iDirection * m_fRunSpeed, 0f);
         }
         
         if(GlobalData.g_iDirection != Define.MIDDLE)
@@ -927,7 +907,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            myRigidBody.velocity = playerVelocity;
+            myRigidBody.velocity = m_v2StopVelocity;
             myAudioSource.Stop();
             if(m_iAnimationID == Define.RUN || 
                 m_iAnimationID == Define.TIPSY ||
