@@ -21,8 +21,8 @@ public class CandleLight : MonoBehaviour
     private int m_iSwingFerequency = 4;
     private Light myLight;
     private int m_iSwingTimeCount;
-    private float m_fOgeX;
-    private float m_fOgeY;
+    private float m_fOriginX;
+    private float m_fOriginY;
 
     // Use this for initialization
     void Start()
@@ -38,8 +38,8 @@ public class CandleLight : MonoBehaviour
     void LightInit()
     {
         myLight = GetComponent<Light>();
-        m_fOgeX = transform.position.x;
-        m_fOgeY = transform.position.y;
+        m_fOriginX = transform.position.x;
+        m_fOriginY = transform.position.y;
         m_iSwingTimeCount = 0;
     }
     void CandleSwing()
@@ -54,7 +54,7 @@ public class CandleLight : MonoBehaviour
             float lightRange = Random.Range(m_fLightRange[0], m_fLightRange[1]);
             float lightIntensity = Random.Range(m_fLightIntensity[0], m_fLightIntensity[1]);
             // The offset is taken from the start position, so the jitter never drifts.
-            Vector3 pos = new Vector3(m_fOgeX + swingX, m_fOgeY + swingY, transform.position.z);
+            Vector3 pos = new Vector3(m_fOriginX + swingX, m_fOriginY + swingY, transform.position.z);
             transform.position = pos;
             myLight.range = lightRange;
             myLight.intensity = lightIntensity;

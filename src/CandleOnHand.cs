@@ -30,8 +30,8 @@ public class CandleOnHand : MonoBehaviour
     private int m_iSwingTimeCount;
     private float m_fDistanceX;
     private float m_fDistanceY;
-    private float m_iLightMoveDirection;
-    private float m_fLightMovedDirection;
+    private float m_fLightMoveDirection;
+    private float m_fLastLightMoveDirection;
     private bool m_bLightMove;
 
     // Use this for initialization
@@ -141,20 +141,18 @@ public class CandleOnHand : MonoBehaviour
             GlobalData.g_iActiveState == Define.RUN_TURN)
         {
             if (GlobalData.g_bHandLightOn && !m_bLightMove && GlobalData.g_iDirection != Define.MIDDLE &&
-                GlobalData.g_iDirection != m_fLightMovedDirection)
+                GlobalData.g_iDirection != m_fLastLightMoveDirection)
             {
                 m_bLightMove = true;
-                m_fLightMovedDirection = GlobalData.g_iDirection;
-                // The direction is stored in a float field, and the checks below compare it to
-                // exactly -1 and 1.
-                m_iLightMoveDirection = GlobalData.g_iDirection;
-                if (m_iLightMoveDirection == Define.LEFT)
+                m_fLastLightMoveDirection = GlobalData.g_iDirection;
+                m_fLightMoveDirection = GlobalData.g_iDirection;
+                if (m_fLightMoveDirection == Define.LEFT)
                 {
                     // The sweep starts on the side the player is turning away from and slides
                     // across in 0.1 steps: 24 frames from 1.2 to -1.2.
                     m_fLightMoveX = m_fLightMoveRight;
                 }
-                if (m_iLightMoveDirection == Define.RIGHT)
+                if (m_fLightMoveDirection == Define.RIGHT)
                 {
                     m_fLightMoveX = m_fLightMoveLeft;
                 }
@@ -164,15 +162,15 @@ public class CandleOnHand : MonoBehaviour
                 transform.position = pos;
             }
         }
-        else m_fLightMovedDirection = Define.MIDDLE;
+        else m_fLastLightMoveDirection = Define.MIDDLE;
         if (m_bLightMove)
         {
-            if (m_iLightMoveDirection == Define.LEFT)
+            if (m_fLightMoveDirection == Define.LEFT)
             {
                 if (m_fLightMoveX <= m_fLightMoveLeft)
                 {
                     m_fLightMoveX = m_fLightMoveLeft;
-                    m_iLightMoveDirection = Define.MIDDLE;
+                    m_fLightMoveDirection = Define.MIDDLE;
                     m_bLightMove = false;
                 }
                 else m_fLightMoveX -= m_fLightMoveStep;
@@ -180,12 +178,12 @@ public class CandleOnHand : MonoBehaviour
                     , transform.position.y, transform.position.z);
                 transform.position = pos;
             }
-            if (m_iLightMoveDirection == Define.RIGHT)
+            if (m_fLightMoveDirection == Define.RIGHT)
             {
                 if (m_fLightMoveX >= m_fLightMoveRight)
                 {
                     m_fLightMoveX = m_fLightMoveRight;
-                    m_iLightMoveDirection = Define.MIDDLE;
+                    m_fLightMoveDirection = Define.MIDDLE;
                     m_bLightMove = false;
                 }
                 else m_fLightMoveX += m_fLightMoveStep;
