@@ -51,6 +51,15 @@ static class Game
     }
 
     /// <summary>
+    /// Presses F and runs frames until the candle is lit and the player stands again.
+    /// </summary>
+    public static void LightTheCandle()
+    {
+        Press(KeyCode.F);
+        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+    }
+
+    /// <summary>
     /// Runs frames until the condition holds and returns how many it took.
     /// </summary>
     public static int Until(Func<bool> condition, int most = 600)

@@ -56,8 +56,7 @@ public class PlayerTests
     public void RunningStaggersTiresAndRecoversAtTwentyMP()
     {
         Start();
-        Press(KeyCode.F);
-        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        LightTheCandle();
         Hold(KeyCode.LeftArrow, KeyCode.LeftShift);
         Until(() => State == Define.RUN);
         int mp = GlobalData.g_iPlayerMP;
@@ -203,8 +202,7 @@ public class PlayerTests
     public void TheLitLanternFollowsThePlayerAfterHeStoodStill()
     {
         Start();
-        Press(KeyCode.F);
-        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        LightTheCandle();
         Frames(30);
         Hold(KeyCode.LeftArrow);
         Frames(60);
@@ -215,8 +213,7 @@ public class PlayerTests
     public void TheLanternSweepsOnlyOnceWhileTheStateStaysIdle()
     {
         Start();
-        Press(KeyCode.F);
-        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        LightTheCandle();
         Hold(KeyCode.LeftArrow, KeyCode.LeftShift);
         Until(() => State == Define.RUN);
         // Dying and reviving in one frame leaves the state idle while he runs on to the left.

@@ -22,8 +22,7 @@ public class RuleTests
     public void WithTheCandleLitThePlayerAlwaysStandsUpBackwards()
     {
         Start();
-        Press(KeyCode.F);
-        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        LightTheCandle();
         for (int i = 0; i < 10; i++)
         {
             Press(KeyCode.C);
@@ -37,8 +36,7 @@ public class RuleTests
     public void DeathPutsOutTheCandle()
     {
         Start();
-        Press(KeyCode.F);
-        Until(() => State == Define.STAND && GlobalData.g_bHandLightOn);
+        LightTheCandle();
         Press(KeyCode.K);
         Until(() => !GlobalData.g_bHandLightOn, 2);
     }
